@@ -134,7 +134,7 @@ public class GameManager : MonoBehaviour
 
         if (phase == 1)
         {
-            targetWinGoal = 10000;
+            targetWinGoal = PlayerPrefs.GetInt("WinGoal", 10000);
             workMiniGame.fakeChance = 0.0f;  
             slotsManager.stressRelief = 15f; 
         }

@@ -51,16 +51,16 @@ public class WorkMiniGame : MonoBehaviour
                 float rand = Random.value;
                 TaskType typeToSpawn = TaskType.Normal;
 
-                // One roll decides the type: below 0.15 Fake, 0.15 to 0.35 Hard, otherwise Normal.
-                if (rand < 0.15f) // ШАНС НА ФЕЙК: 15%
+                // One roll decides the type: below fakeChance Fake, then hardChance more Hard, otherwise Normal.
+                if (rand < fakeChance) // ШАНС НА ФЕЙК: fakeChance
                 {
                     typeToSpawn = TaskType.Fake;
                 }
-                else if (rand < 0.35f) // ШАНС НА СЛОЖНЫЙ: (от 15% до 35%) = 20%
+                else if (rand < fakeChance + hardChance) // ШАНС НА СЛОЖНЫЙ: hardChance
                 {
                     typeToSpawn = TaskType.Hard;
                 }
-                // Иначе ОБЫЧНЫЙ: (выпадает в остальных 65% случаев)
+                // Иначе ОБЫЧНЫЙ: (выпадает в остальных случаях)
 
                 float currentLifeTime = (typeToSpawn == TaskType.Hard) ? taskLifetime * 2f : taskLifetime;
 
