@@ -64,6 +64,8 @@ public class BettingManager : MonoBehaviour
         gameManager.money -= betAmount;
         currentTradeValue = betAmount; 
         
+        // A cashed-out trade's routine may still be waiting; it must not run on into this one.
+        StopAllCoroutines();
         StartCoroutine(TradingRoutine());
     }
 

@@ -117,7 +117,8 @@ public class GameManager : MonoBehaviour
         if (money < 0) GameOver(SettingsManager.IsRussian() ? "БАНКРОТСТВО" : "BANKRUPT");
         else if (stress >= 100) GameOver(SettingsManager.IsRussian() ? "ВЫГОРАНИЕ" : "BURNOUT");
 
-        if (!isEndlessMode && money >= targetWinGoal)
+        // A run that just ended is not also won.
+        if (!isGameOver && !isEndlessMode && money >= targetWinGoal)
         {
             PhaseComplete();
         }

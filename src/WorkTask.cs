@@ -66,6 +66,8 @@ public class WorkTask : MonoBehaviour
     /// </summary>
     public void OnTaskClicked()
     {
+        // A finished task ignores clicks until it hides.
+        if (clicksLeft <= 0) return;
         clicksLeft--; 
         AudioManager.instance.PlaySound(AudioManager.instance.workTaskClick);
 

@@ -147,6 +147,9 @@ public class JobTests : Play
         Do("press " + task.name);
         Assert.Equal(money + 5f - 0.05f, gm.money, 0.001f);
         Assert.Equal(2f, gm.stress);
+        // A second click before it hides does not pay again.
+        Do("press " + task.name);
+        Assert.Equal(2f, gm.stress);
         Do("wait 0.2");
         Assert.False(task.activeSelf);
     }
@@ -230,6 +233,12 @@ public class JobTests : Play
         Assert.Equal(money + payout - 0.05f, gm.money, 0.001f);
         Assert.True(betting.homeButton.interactable);
         Assert.Equal("СТАВКА ($50)", Text("Bet/Label"));
+
+        // A new bet within the closed trade's tick wait ticks alone.
+        Do("press Bet", "wait 0.4");
+        Assert.Equal(1, Text("Chart").Length);
+        Assert.Equal(3f, gm.stress);
+        Do("press Bet");
 
         gm.money = 10;
         Do("press Bet");
